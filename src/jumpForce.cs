@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class jumpForce : MonoBehaviour {
+
+	void OnCollisionEnter(Collision info){
+		if (info.collider.tag == "player") {
+			info.collider.gameObject.GetComponent<Rigidbody> ().AddRelativeForce (new Vector3 (0, 10000, 0));
+		}
+	}
+}
