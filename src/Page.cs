@@ -1,0 +1,1 @@
+public enum Page { Main, SelectCharacter, SelectStage, Loading, Scores }
