@@ -61,6 +61,7 @@ public class MainMenu : MonoBehaviour{
 		if(currentPage == Page.Loading){
 			tempRot += 3;
 			tempRot = tempRot%(359);
+			SetLoading();
 		}
 	}
 
