@@ -130,7 +130,6 @@ public static class Scenes{
 		rider.snowParticles = Make<ParticleEmitter>("snow");
 		rider.snowParticlesAudio = rider.snowParticles.gameObject.AddComponent<AudioSource>();
 		rider.maxVelocities = new List<int>{ 20, 22, 24, 26, 28 };
-		rider.countdown = 3; //no steering before GO
 
 		var finish = Make<FinishedRound>("Finish");
 		finish.stageGlobalGO = score.gameObject;

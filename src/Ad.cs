@@ -33,6 +33,7 @@ public class Ad : MonoBehaviour
 	{
 		LM.Black_Screen.SetActive(false);
 		LM.Loading_Screen.SetActive(false);
+		interstitial.Destroy();
 		interstitial = null;
 		RequestInterstitial();
 	}
@@ -100,6 +101,7 @@ public class Ad : MonoBehaviour
 		{
 			LM.Black_Screen.SetActive(false);
 			LM.Loading_Screen.SetActive(false);
+			if(interstitial != null) interstitial.Destroy();
 			interstitial = null;
 			RequestInterstitial();
 			HideBlackScreen();

@@ -93,7 +93,7 @@ public class CrossPromoOldGUI : MonoBehaviour{
 		WWW www = new WWW(thumbURL);
 		yield return www;
 		image = www.texture;
-		loaded = true;
+		loaded = www.error == null;
 	}
 
 	void OnGUI(){		

@@ -79,6 +79,7 @@ public class HeroAnimationController : MonoBehaviour {
     {
         // The body stays fully frozen while Loading_Manager reports inProcess, then gets its old
         // constraints back, so nothing moves before loading ends.
+        countdown = 3; //no steering while loading or in the blank second before "3"
         RigidbodyConstraints tmp = GetComponent<Rigidbody>().constraints;
         GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
         while (Loading_Manager.instance.inProcess) { yield return null;}

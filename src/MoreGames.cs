@@ -17,7 +17,7 @@ public class MoreGames : MonoBehaviour{
 			return;
 		}
 		if(UtilityUI.instance != null && UtilityUI.instance.blockMenuInput) return; //Block menu for showing UI
-		Application.OpenURL(moreGamesLinkAndroid);
+		Application.OpenURL(Application.platform == RuntimePlatform.Android ? moreGamesLinkAndroid : moreGamesLink);
 	}
 
 	void OnMouseExit(){

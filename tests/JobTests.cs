@@ -112,6 +112,7 @@ public class JobTests{
 		Engine.Step();
 		Assert.Equal(RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ, body.constraints);
 		Engine.Seconds(0.5f);
+		Assert.Equal(0f, rider.anim.GetFloat("Horizontal")); //no steering in the blank second either
 		var text = rider.ingamegui.countdownText;
 		var seen = new[]{ "3", "2", "1", "GO" }.Select(_ => { Engine.Seconds(1f); return (text.text, text.color, rider.anim.GetFloat("Horizontal")); }).ToArray();
 		Assert.Equal(new[]{ ("3", Color.red, 0f), ("2", Color.red, 0f), ("1", Color.yellow, 0f), ("GO", Color.green, 0.25f) }, seen);
