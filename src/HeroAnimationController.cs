@@ -89,7 +89,7 @@ public class HeroAnimationController : MonoBehaviour {
         //wait one second
         yield return new WaitForSeconds(1);
         ingamegui.countdownText.gameObject.SetActive(true);
-        // countdown mirrors the shown number; getInput ignores tilt while it is above zero, so
+        // countdown then mirrors the shown number; getInput ignores tilt while it is above zero, so
         // steering unlocks only at GO.
         countdown = 3;
         ingamegui.countdownText.text = ingamegui.countdownText.transform.GetChild(0).GetComponent<TextMesh>().text = countdown + "";
