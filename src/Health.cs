@@ -21,7 +21,7 @@ public class Health : MonoBehaviour{
 			bar.gameObject.SetActive(false);
 		}else{
 			bar.gameObject.SetActive(true);
-			float barScaleX = ((float)total/100f);
+			float barScaleX = (total/100f);
 			bar.localScale = new Vector3(barScaleX*5f,2f,1f);
 		}
 	}
