@@ -44,8 +44,6 @@ public class CrossPromoOldGUI : MonoBehaviour{
 	}
 
 	IEnumerator Start(){
-		hide=true;
-
 		hide=false;
 
 		WWW www;
