@@ -126,7 +126,7 @@ public class HeroAnimationController : MonoBehaviour {
         // entry for every stage played.
         if (SettingsModel.instance.stage <= 2) return;
         //since tweening is hell for framelated animations, this sucks but is fastest option for now
-        if ((int)ingamegui.curInGamePage == (int)ingamegui.pages.myGame && Time.frameCount % skipFrameCount == 0)
+        if (ingamegui.curInGamePage == ingamegui.pages.myGame && Time.frameCount % skipFrameCount == 0)
         {
 
             float speed;
