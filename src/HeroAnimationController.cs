@@ -222,9 +222,9 @@ public class HeroAnimationController : MonoBehaviour {
                 StartCoroutine(resetJump());
                 // The cast applies before multiplying: Speed 25.7 gives 25 * 400 = 10000. Held
                 // between 8000 and 13000, so below speed 20 a jump gets 8000.
-                int speed = (int)anim.GetFloat("Speed") * 400;
-                speed = Mathf.Max(8000,Mathf.Min(13000,speed));
-                GetComponent<Rigidbody>().AddRelativeForce(Vector3.up * speed);
+                int force = (int)anim.GetFloat("Speed") * 400;
+                force = Mathf.Max(8000,Mathf.Min(13000,force));
+                GetComponent<Rigidbody>().AddRelativeForce(Vector3.up * force);
                 audioSource.clip = Resources.Load("SOUNDS/jump") as AudioClip;
                 audioSource.volume = 0.3f;
                 if (!SettingsModel.instance.soundMuted)
