@@ -2,7 +2,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-//The rules and branches the jobs rest on
+//The rules and branches that play rests on
 public class RuleTests{
 
 	[Fact]

@@ -3,11 +3,11 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-//One test a job, through the game's own code as the example joins it
-public class JobTests{
+//One test for each thing the game does, through the game's own code as the example joins it
+public class GameTests{
 
 	[Fact]
-	public void Job01_MenuPagesLeadToTheStage(){
+	public void MenuPagesLeadToTheStage(){
 		var menu = Play.Menu();
 		Scenes.Click(menu.btnScores);
 		Assert.Equal(Page.Scores, menu.currentPage);
@@ -36,7 +36,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job02_HeroAndStageChoiceWrapAround(){
+	public void HeroAndStageChoiceWrapAround(){
 		var menu = Play.Menu();
 		menu.ChangeCharacterSelect(false);
 		Assert.Equal(("Leo", "Leo"), (menu.heroName.text, menu.heroNameText.text));
@@ -57,7 +57,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job03_LoadingTitleStepsOnceASecond(){
+	public void LoadingTitleStepsOnceASecond(){
 		var menu = Play.Menu();
 		menu.currentPage = Page.Loading;
 		var titles = new System.Collections.Generic.List<string>();
@@ -69,7 +69,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job04_ScoresShowBestOrNotPlayed(){
+	public void ScoresShowBestOrNotPlayed(){
 		Play.Menu();
 		Score.instance.stageScore[1] = 450;
 		Application.LoadLevel(1);
@@ -81,7 +81,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job05_StageSetUpPutsHeroAndObjects(){
+	public void StageSetUpPutsHeroAndObjects(){
 		Play.Menu();
 		SettingsModel.instance.character = 1;
 		SettingsModel.instance.stage = 2;
@@ -97,7 +97,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job06_CountdownAfterLoadingThenSteering(){
+	public void CountdownAfterLoadingThenSteering(){
 		Play.Menu();
 		Loading_Manager.instance.inProcess = true;
 		Application.LoadLevel(2);
@@ -122,7 +122,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job07_RidingSteersCapsJumpsAndFalls(){
+	public void RidingSteersCapsJumpsAndFalls(){
 		var rider = Play.Stage(0);
 		var body = rider.GetComponent<Rigidbody>();
 		Input.acceleration = new Vector3(0.5f, 0, 0);
@@ -150,7 +150,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job08_RampsBoostAndScore(){
+	public void RampsBoostAndScore(){
 		var rider = Play.Stage(3);
 		var sm = rider.sm;
 		var body = rider.GetComponent<Rigidbody>();
@@ -168,7 +168,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job09_SpeedBonusOnStagesThreeAndFour(){
+	public void SpeedBonusOnStagesThreeAndFour(){
 		var rider = Play.Stage(3);
 		rider.sm.curScore = 0;
 		rider.GetComponent<Rigidbody>().velocity = new Vector3(-24, 0, 0);
@@ -185,7 +185,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job10_TreeCrashesHurtThenKill(){
+	public void TreeCrashesHurtThenKill(){
 		var rider = Play.Stage(1);
 		var body = rider.GetComponent<Rigidbody>();
 		var health = rider.GetComponent<Health>();
@@ -208,7 +208,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job11_FinishKeepsBestScore(){
+	public void FinishKeepsBestScore(){
 		var rider = Play.Stage(2);
 		rider.sm.curScore = 500;
 		Play.Finish(rider);
@@ -221,7 +221,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job12_AnimationPushAndJumpPad(){
+	public void AnimationPushAndJumpPad(){
 		var rider = Play.Stage(0);
 		var body = rider.GetComponent<Rigidbody>();
 		rider.hero.gameObject.SendMessage("AddForwardForce");
@@ -237,7 +237,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job13_SoundButtonMutesMusic(){
+	public void SoundButtonMutesMusic(){
 		Play.Menu();
 		var sound = Object.FindObjectOfType<SoundOnOff>();
 		var music = SettingsModel.instance.GetComponent<AudioSource>();
@@ -252,7 +252,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job14_MoreGamesOpensLinkUnlessLeft(){
+	public void MoreGamesOpensLinkUnlessLeft(){
 		Play.Menu();
 		var more = Object.FindObjectOfType<MoreGames>().gameObject;
 		more.SendMessage("OnMouseEnter");
@@ -268,7 +268,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job15_CrossPromotionPanel(){
+	public void CrossPromotionPanel(){
 		Play.Menu();
 		Engine.Step();
 		Engine.Step();
@@ -283,7 +283,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job16_InterstitialShownThenRequestedAgain(){
+	public void InterstitialShownThenRequestedAgain(){
 		Play.Menu();
 		var loading = Loading_Manager.instance;
 		Assert.True(Ad.I.IsAdReady());
@@ -297,7 +297,7 @@ public class JobTests{
 	}
 
 	[Fact]
-	public void Job17_StartPanelsResetAndHidden(){
+	public void StartPanelsResetAndHidden(){
 		Scenes.Boot();
 		var panel = Object.FindObjectOfType<UIStartHelper>();
 		Engine.Step();
