@@ -80,10 +80,10 @@ public class HeroAnimationController : MonoBehaviour {
         // The body stays fully frozen while Loading_Manager reports inProcess, then gets its old
         // constraints back, so nothing moves before loading ends.
         countdown = 3; //no steering while loading or in the blank second before "3"
-        RigidbodyConstraints tmp = GetComponent<Rigidbody>().constraints;
+        RigidbodyConstraints oldConstraints = GetComponent<Rigidbody>().constraints;
         GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
         while (Loading_Manager.instance.inProcess) { yield return null;}
-        GetComponent<Rigidbody>().constraints = tmp;
+        GetComponent<Rigidbody>().constraints = oldConstraints;
         //NEW COUNTDOWN
         ingamegui.countdownText.gameObject.SetActive(false);
         //wait one second
@@ -386,9 +386,9 @@ public class HeroAnimationController : MonoBehaviour {
         // Rising strengthens the pull by upVal per step, falling eases it by 0.1. From -10 rising:
         // -13, -16; then falling: -15.9. Always kept between -60 and -10.
         deltaGravity = GetComponent<Rigidbody>().velocity.y > 0 ? upVal : downVal;
-        float temp = Mathf.Max(-60, Physics.gravity.y - deltaGravity);
-        temp = Mathf.Min(-10, temp);
-        Physics.gravity = new Vector3(0, temp, 0);
+        float gravityY = Mathf.Max(-60, Physics.gravity.y - deltaGravity);
+        gravityY = Mathf.Min(-10, gravityY);
+        Physics.gravity = new Vector3(0, gravityY, 0);
     }
 
 }
